@@ -7,6 +7,8 @@ public class OColor
     public int B;
     public int A;
 
+    public OColor() : this(0, 0, 0)
+    { }
     public OColor(int r, int g, int b, int a)
     {
         R = r;

@@ -1,0 +1,99 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// 可带图片的文字按钮
+/// </summary>
+public class UButtonFont
+{
+    public Button btn;
+    public Dictionary<string, object> tag;
+    private RawImage image;
+    private Text text;
+    private Texture2D[] bgs;
+
+    public UButtonFont(GameObject parent)
+    {
+        GameObject go = UCanvas.CreateObject("UButtonFont", parent);
+        image = go.AddComponent<RawImage>();
+        btn = go.AddComponent<Button>();
+        text = UCanvas.CreateObject("Text", go).AddComponent<Text>();
+        text.fontSize = UFont.fontSize;
+    }
+
+    public void SetBG(Texture2D[] textures)
+    {
+        if (bgs != null)
+        {
+            OVal.unusedTexNum += bgs.Length;
+        }
+        bgs = textures;
+        image.texture = textures[0];
+        if (textures[0] != null)
+        {
+            UCanvas.SetSize(btn.gameObject, textures[0].width, textures[0].height);
+        }
+    }
+
+    public void SetText(string str, OColor color)
+    {
+        text.text = str;
+        text.color = color.GetUnityColor();
+    }
+
+    /// <summary>
+    /// 按钮大小适应文字
+    /// </summary>
+    public void SetSzieFitText()
+    {
+        float width = UFont.GetTextWidth(text.text);
+        float height = UFont.fontHeight * text.text.Split('\n').Length;
+        UCanvas.SetSize(btn.gameObject, width, height);
+        UCanvas.SetSize(text.gameObject, width, height);
+    }
+
+    public void SetLocation(int x, int y)
+    {
+        UCanvas.SetLocation(btn.gameObject, x, y);
+    }
+
+    public void SetDisplay(bool b)
+    {
+        btn.gameObject.SetActive(b);
+    }
+
+    public void DestroyBtn()
+    {
+        if (bgs != null)
+        {
+            OVal.unusedTexNum += bgs.Length;
+        }
+        Object.Destroy(btn.gameObject);
+    }
+
+    public bool isInRange()
+    {
+        return UCanvas.IsTouchIn(btn.gameObject);
+    }
+
+    /// <summary>
+    /// 点击是否有效：图片按钮只在触摸处不透明时有效，文字按钮总是有效
+    /// </summary>
+    public bool IsClickEffective()
+    {
+        Texture2D tex = image.texture;
+        if (tex == null)
+        {
+            return true;
+        }
+        Vector2 p = UCanvas.GetGamePoint(btn.gameObject);
+        int x = (int)(OInput.TouchX - p.x);
+        int y = (int)(OInput.TouchY - p.y);
+        if (x < 0 || y < 0 || x >= tex.width || y >= tex.height)
+        {
+            return false;
+        }
+        return tex.GetPixel(x, tex.height - 1 - y).a > 0;
+    }
+}
