@@ -67,6 +67,7 @@ public class SMenu : SBase
         {
             OInput.TouchLDX = 0;
             FadeScene(255, 0, true);
+            isBackToGame = true;
         }
     }
     private void buttonClick(string type)

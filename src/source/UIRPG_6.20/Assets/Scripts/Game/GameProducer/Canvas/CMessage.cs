@@ -35,7 +35,7 @@ public class CMessage
     }
 
     /// <summary>
-    /// 显示文本并等待；isLog 时记入回顾
+    /// 显示文本并等待；isLog 时把显示的文本（已经过 SReplay.textAnalysis）记入回顾
     /// </summary>
     public void ShowText(string str, bool isLog)
     {
@@ -45,8 +45,7 @@ public class CMessage
         autoWait = 0;
         if (isLog)
         {
-            SReplay.textAnalysis(ref str);
-            OVal.system.replay.replay.Add(str);
+            OVal.system.replay.replay.Add(text.text);
         }
     }
 
