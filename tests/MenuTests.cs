@@ -50,6 +50,7 @@ public class MenuTests
         OVal.data.system.Buttons[4].dfnBtnHover.strName = "";
         OpenMenu();
         Assert.Equal(6, Play.Show().Split('\n').Count(l => l.Contains("image ")));
+        Assert.True(OVal.unusedTexNum < 20);
     }
 
     [Fact]
@@ -58,7 +59,6 @@ public class MenuTests
         Play.NewGame();
         Play.Next();
         OAudio.StartBGS("rain.wav", 70);
-        OVal.system.BgsP = "rain.wav";
         OpenMenu();
         Play.Run("click 480 115", "click 480 130");
         Assert.Contains("text \"2  ----\"", Play.Show());

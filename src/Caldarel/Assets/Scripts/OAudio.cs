@@ -130,6 +130,7 @@ public class OAudio
         }
 
         PlayBGM = fileName;
+        OVal.system.BgmP = fileName;
         try
         {
             audioBGM.Stop();
@@ -287,6 +288,7 @@ public class OAudio
         }
 
         PlayBGS = fileName;
+        OVal.system.BgsP = fileName;
         try
         {
             audioBGS.Stop();
