@@ -16,7 +16,7 @@ public class StartTests
 
         Play.Run("click 360 330");
         Assert.Equal("part1", OVal.Language);
-        Assert.False(GameObject.Find("Canvas/Choose"));
+        Assert.Null(GameObject.Find("Canvas/Choose"));
         Assert.IsType<SStart>(OVal.scene);
 
         Play.StartGame(true);

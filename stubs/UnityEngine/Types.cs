@@ -147,7 +147,7 @@ namespace UnityEngine
         public static int width = 960, height = 540;
     }
 
-    public enum RuntimePlatform { LinuxPlayer, Android, IPhonePlayer }
+    public enum RuntimePlatform { LinuxPlayer, IPhonePlayer }
 
     public static class Application
     {

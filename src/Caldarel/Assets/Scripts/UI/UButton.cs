@@ -7,12 +7,12 @@ using UnityEngine.UI;
 public class UButton
 {
     public Button btn;
-    private RawImage image;
+    protected RawImage image;
     private Texture2D[] bgs;
 
     public UButton(GameObject parent)
     {
-        GameObject go = UCanvas.CreateObject("UButton", parent);
+        GameObject go = UCanvas.CreateObject(GetType().Name, parent);
         image = go.AddComponent<RawImage>();
         btn = go.AddComponent<Button>();
     }

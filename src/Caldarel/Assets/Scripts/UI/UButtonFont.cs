@@ -5,35 +5,20 @@ using UnityEngine.UI;
 /// <summary>
 /// 可带图片的文字按钮
 /// </summary>
-public class UButtonFont
+public class UButtonFont : UButton
 {
-    public Button btn;
     public Dictionary<string, object> tag;
-    private RawImage image;
     private Text text;
-    private Texture2D[] bgs;
 
-    public UButtonFont(GameObject parent)
+    public UButtonFont(GameObject parent) : base(parent)
     {
-        GameObject go = UCanvas.CreateObject("UButtonFont", parent);
-        image = go.AddComponent<RawImage>();
-        btn = go.AddComponent<Button>();
-        text = UCanvas.CreateObject("Text", go).AddComponent<Text>();
+        text = UCanvas.CreateObject("Text", btn.gameObject).AddComponent<Text>();
         text.fontSize = UFont.fontSize;
     }
 
     public void SetBG(Texture2D[] textures)
     {
-        if (bgs != null)
-        {
-            OVal.unusedTexNum += bgs.Length;
-        }
-        bgs = textures;
-        image.texture = textures[0];
-        if (textures[0] != null)
-        {
-            UCanvas.SetSize(btn.gameObject, textures[0].width, textures[0].height);
-        }
+        SetBtnBG(textures);
     }
 
     public void SetText(string str, OColor color)
@@ -55,26 +40,7 @@ public class UButtonFont
 
     public void SetLocation(int x, int y)
     {
-        UCanvas.SetLocation(btn.gameObject, x, y);
-    }
-
-    public void SetDisplay(bool b)
-    {
-        btn.gameObject.SetActive(b);
-    }
-
-    public void DestroyBtn()
-    {
-        if (bgs != null)
-        {
-            OVal.unusedTexNum += bgs.Length;
-        }
-        Object.Destroy(btn.gameObject);
-    }
-
-    public bool isInRange()
-    {
-        return UCanvas.IsTouchIn(btn.gameObject);
+        SetBtnLocation(x, y);
     }
 
     /// <summary>

@@ -52,7 +52,7 @@ public class SFile : SBase
         UCanvas.FadeInit(fadeList, 0, 255, 5);
     }
 
-    public static string SavePath(int n)
+    private static string SavePath(int n)
     {
         return Path.Combine(Application.persistentDataPath, OVal.Language + "_save" + n + ".xml");
     }
