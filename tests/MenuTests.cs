@@ -22,26 +22,17 @@ public class MenuTests
         Play.NewGame();
         OpenMenu();
         Assert.Equal(7, Play.Show().Split('\n').Count(l => l.Contains("image ")));
-        Play.Run("click 480 115");
-        Assert.IsType<SFile>(OVal.scene);
-        Play.Run(Close, "wait 6");
-        OpenMenu();
-        Play.Run("click 480 175");
-        Assert.IsType<SFile>(OVal.scene);
-        Play.Run(Close, "wait 6");
-        OpenMenu();
-        Play.Run("click 480 235");
-        Assert.IsType<SReplay>(OVal.scene);
-        Play.Run(Close, "wait 6");
-        OpenMenu();
+        foreach ((int y, System.Type scene) in new[] { (115, typeof(SFile)), (175, typeof(SFile)), (235, typeof(SReplay)), (355, typeof(SSystem)) })
+        {
+            Play.Run("click 480 " + y);
+            Assert.IsType(scene, OVal.scene);
+            Play.Run(Close, "wait 6");
+            OpenMenu();
+        }
         Play.Run("click 480 295");
         Assert.IsType<SGame>(OVal.scene);
         Assert.True(OVal.system.autoRun);
         OVal.system.autoRun = false;
-        OpenMenu();
-        Play.Run("click 480 355");
-        Assert.IsType<SSystem>(OVal.scene);
-        Play.Run(Close, "wait 6");
         OpenMenu();
         Play.Run("back", "wait 6");
         Assert.IsType<SGame>(OVal.scene);
