@@ -37,7 +37,7 @@ public static class GameHost
         Directory.CreateDirectory(persistentDataPath);
         new GameObject("Main Camera").AddComponent<Camera>();
 
-        GameObject canvas = new GameObject("Canvas");
+        GameObject canvas = new GameObject("Canvas", typeof(Canvas), typeof(GraphicRaycaster));
         GameObject choose = Child("Choose", canvas, 0, 0, 960, 540, false);
         Child("LogoUI", choose, 0, 0, 960, 540, false);
         GameObject chooseUI = Child("ChooseUI", choose, 0, 0, 960, 540, false);
@@ -48,7 +48,7 @@ public static class GameHost
 
     static GameObject Child(string name, GameObject parent, float x, float y, float w, float h, bool isButton)
     {
-        GameObject go = new GameObject(name);
+        GameObject go = new GameObject(name, typeof(RectTransform));
         go.transform.SetParent(parent.transform, false);
         RectTransform rt = (RectTransform)go.transform;
         rt.anchoredPosition = new Vector2(x, -y);
@@ -121,7 +121,7 @@ public static class GameHost
 
     public static void Main()
     {
-        Setup(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "UIRPG"));
+        Setup(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "UIRPG"));
         string line;
         while ((line = Console.ReadLine()) != null)
             Console.Write(Run(line));

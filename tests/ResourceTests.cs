@@ -39,7 +39,7 @@ public class ResourceTests
         OAudio.StartBGS("rain", 60);
         OAudio.PalyerSE("SE/click.wav", 100);
         OAudio.PalyerVoice("Voice/VOICE1.wav", 100);
-        Assert.Equal(("rain", 0.6f), (bgs.clip.name, bgs.volume));
+        Assert.Equal(("rain", 0.6f, true), (bgs.clip.name, bgs.volume, bgs.loop));
         Assert.True(se.isPlaying && voice.isPlaying && bgs.isPlaying);
         OAudio.PalyerSE("", 100);
         Assert.Equal("click", se.clip.name);

@@ -60,6 +60,10 @@ public class StoryTests
         Play.Run("click 40 40", "wait 1");
         Assert.Equal(6, OVal.system.vars.GetVar(1));
         Assert.Equal(2, OVal.canvas.TextChoice.listUBtn.Count);
+
+        // 上层按钮透明处点到下层组的图片按钮：运行下层按钮所在组的事件
+        Play.Run("click 290 40", "wait 1");
+        Assert.Equal(7, OVal.system.vars.GetVar(1));
     }
 
     [Fact]

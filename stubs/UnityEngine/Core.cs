@@ -46,12 +46,16 @@ namespace UnityEngine
         public bool activeSelf = true;
         public GameObject gameObject { get { return this; } }
 
-        public GameObject(string name = "GameObject")
+        /// <summary>与 Unity 一样：只有要求 RectTransform（或 Canvas）时才不是普通的 Transform</summary>
+        public GameObject(string name = "GameObject", params Type[] types)
         {
             this.name = name;
-            transform = new RectTransform { gameObject = this };
+            transform = types.Contains(typeof(RectTransform)) || types.Contains(typeof(Canvas)) ? new RectTransform() : new Transform();
+            transform.gameObject = this;
             components.Add(transform);
             Player.roots.Add(this);
+            foreach (Type t in types.Where(t => t != typeof(RectTransform)))
+                AddComponent(t);
         }
 
         public bool activeInHierarchy
@@ -61,9 +65,12 @@ namespace UnityEngine
 
         public void SetActive(bool value) { activeSelf = value; }
 
-        public T AddComponent<T>() where T : Component, new()
+        public T AddComponent<T>() where T : Component, new() { return (T)AddComponent(typeof(T)); }
+
+        public Component AddComponent(Type type)
         {
-            T c = new T { gameObject = this };
+            Component c = (Component)Activator.CreateInstance(type);
+            c.gameObject = this;
             components.Add(c);
             if (c is MonoBehaviour m)
             {
@@ -121,6 +128,7 @@ namespace UnityEngine
             else if (!gameObject.destroyed) Player.roots.Add(gameObject);
         }
 
+        public Transform root { get { return parent == null ? this : parent.root; } }
         public int childCount { get { return children.Count; } }
         public Transform GetChild(int i) { return children[i]; }
     }
@@ -210,10 +218,10 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        /// <summary>按绘制顺序列出活动的对象（后出现的在上层）</summary>
+        /// <summary>按绘制顺序列出画布上活动的对象（后出现的在上层）；不在 Canvas 下的对象不会绘制</summary>
         public static IEnumerable<GameObject> Active()
         {
-            return roots.ToList().SelectMany(r => Walk(r));
+            return roots.Where(r => r.GetComponent<Canvas>() != null).ToList().SelectMany(r => Walk(r));
         }
 
         static IEnumerable<GameObject> Walk(GameObject go)

@@ -37,9 +37,13 @@ namespace UnityEngine
     public enum TextureWrapMode { Repeat, Clamp }
     public enum FilterMode { Point, Bilinear }
 
-    public class Texture2D : Object
+    public class Texture : Object
     {
         public int width, height;
+    }
+
+    public class Texture2D : Texture
+    {
         public TextureWrapMode wrapMode;
         public FilterMode filterMode;
         Color[] pixels;
@@ -97,6 +101,13 @@ namespace UnityEngine
         public static Camera main;
     }
 
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+
+    public class Canvas : Component
+    {
+        public RenderMode renderMode;
+    }
+
     /// <summary>读 Application.dataPath/Resources 下的文件；路径不带扩展名，不分大小写</summary>
     public sealed class Resources
     {
@@ -123,6 +134,9 @@ namespace UnityEngine
         }
 
         public static T Load<T>(string path) where T : Object { return Load(path) as T; }
+
+        /// <summary>替身没有原生内存，没有可卸载的东西</summary>
+        public static void UnloadUnusedAssets() { }
     }
 
     public enum KeyCode { Escape }

@@ -25,7 +25,7 @@ namespace UnityEngine.UI
 
     public class RawImage : Graphic
     {
-        public Texture2D texture;
+        public Texture texture;
     }
 
     public class Text : Graphic
@@ -41,10 +41,13 @@ namespace UnityEngine.UI
         /// <summary>替身专用：指针下最上层的活动按钮</summary>
         internal static Button Under(Vector3 point)
         {
-            return Player.Active().Select(g => g.GetComponent<Button>())
-                .LastOrDefault(b => b != null && ((RectTransform)b.transform).screenRect.Contains(point));
+            return Player.Active().Select(g => g.GetComponent<Button>()).LastOrDefault(b => b != null
+                && b.transform.root.gameObject.GetComponent<GraphicRaycaster>() != null && ((RectTransform)b.transform).screenRect.Contains(point));
         }
     }
+
+    /// <summary>画布上有它，按钮才收得到点击</summary>
+    public class GraphicRaycaster : Component { }
 }
 
 namespace UnityEngine.EventSystems

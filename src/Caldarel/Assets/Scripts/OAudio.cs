@@ -56,6 +56,7 @@ public class OAudio
         audioSE = Camera.main.gameObject.AddComponent<AudioSource>();   //soundeffects
         audioVoice = Camera.main.gameObject.AddComponent<AudioSource>(); //voiceEffects
         audioBGS = Camera.main.gameObject.AddComponent<AudioSource>();  //backgroundSoundEffects
+        audioBGS.loop = true;
 
         s_AudioPath = OVal.Language + "/" + s_AudioPath;
     }

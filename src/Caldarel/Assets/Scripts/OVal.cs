@@ -95,6 +95,7 @@ public class OVal
     public static void ReleaseUnusedResource()
     {
         unusedTexNum = 0;
+        Resources.UnloadUnusedAssets();
         GC.Collect();
     }
 

@@ -48,7 +48,7 @@ public class UButtonFont : UButton
     /// </summary>
     public bool IsClickEffective()
     {
-        Texture2D tex = image.texture;
+        Texture2D tex = image.texture as Texture2D;
         if (tex == null)
         {
             return true;

@@ -21,7 +21,8 @@ public static class UCanvas
 
     public static void Init()
     {
-        GameObject canvas = new GameObject("GameCanvas");
+        GameObject canvas = new GameObject("GameCanvas", typeof(Canvas), typeof(GraphicRaycaster));
+        canvas.GetComponent<Canvas>().renderMode = RenderMode.ScreenSpaceOverlay;
         UIRoot = CreateObject("UIRoot", canvas);
         RectTransform root = (RectTransform)UIRoot.transform;
         root.anchoredPosition = new Vector2(0, -OVal.marginTB2);
@@ -39,7 +40,7 @@ public static class UCanvas
     /// </summary>
     public static GameObject CreateObject(string name, GameObject parent)
     {
-        GameObject go = new GameObject(name);
+        GameObject go = new GameObject(name, typeof(RectTransform));
         go.transform.SetParent(parent.transform, false);
         return go;
     }

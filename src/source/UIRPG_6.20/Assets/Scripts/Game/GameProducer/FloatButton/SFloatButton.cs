@@ -282,8 +282,9 @@ public class SFloatButton : SBase {
                 {
                     OInput.SendValidClickToIOS();
                     buttonInter = new IMain();
-                    buttonInter.JumpStory(OVal.data.flaotButtonDatas[btn].eventList);
+                    buttonInter.JumpStory(OVal.data.flaotButtonDatas[Array.FindIndex(controlFathers, f => f.btns.Contains(btnsTex[btn]))].eventList);
                     buttonInter.Update();
+                    return;
                 }
             }
             OVal.canvas.SfbtUneffectClick();
