@@ -37,11 +37,11 @@ public class ResourceTests
         OAudio.StartBGM("BGM/title.mp3", 80);
         Assert.Equal(("title", true, 0.8f), (bgm.clip.name, bgm.isPlaying, bgm.volume));
         OAudio.StartBGS("rain", 60);
-        OAudio.PalyerSE("SE/click.wav", 100);
-        OAudio.PalyerVoice("Voice/VOICE1.wav", 100);
+        OAudio.PlayerSE("SE/click.wav", 100);
+        OAudio.PlayerVoice("Voice/VOICE1.wav", 100);
         Assert.Equal(("rain", 0.6f, true), (bgs.clip.name, bgs.volume, bgs.loop));
         Assert.True(se.isPlaying && voice.isPlaying && bgs.isPlaying);
-        OAudio.PalyerSE("", 100);
+        OAudio.PlayerSE("", 100);
         Assert.Equal("click", se.clip.name);
         OAudio.StopSE();
         OAudio.StopVoice();

@@ -11,14 +11,14 @@ public class UiTests
     public void FadeReachesItsEndAndClearsIsFade()
     {
         Play.StartGame();
-        UCanvas.FadeInit(new List<GameObject> { UCanvas.senceBG.gameObject }, 255, 0, 4);
-        Assert.Equal(1f, UCanvas.senceBG.color.a);
+        UCanvas.FadeInit(new List<GameObject> { UCanvas.sceneBG.gameObject }, 255, 0, 4);
+        Assert.Equal(1f, UCanvas.sceneBG.color.a);
         for (int i = 0; i < 3; i++)
             UCanvas.UpdateFade();
         Assert.True(UCanvas.isFade);
         UCanvas.UpdateFade();
         Assert.False(UCanvas.isFade);
-        Assert.Equal(0f, UCanvas.senceBG.color.a);
+        Assert.Equal(0f, UCanvas.sceneBG.color.a);
     }
 
     [Fact]

@@ -408,17 +408,17 @@ public class OAudio
 
 
     /** 撥放效果音 SE  只撥放一次 */
-    public static void PalyerSE(string fileName, int Volume)
+    public static void PlayerSE(string fileName, int Volume)
     {
         if (fileName.Equals(string.Empty))
         {
             return;
         }
 
-        UnitySelfPalyerSE(fileName, Volume);
+        UnitySelfPlayerSE(fileName, Volume);
     }
 
-    public static void UnitySelfPalyerSE(string fileName, int Volume)
+    public static void UnitySelfPlayerSE(string fileName, int Volume)
     {
         try
         {
@@ -450,7 +450,7 @@ public class OAudio
         }
         catch (System.Exception e)
         {
-            OVal.print(">>>OAudio : PalyerSE Err  e =" + e.ToString());
+            OVal.print(">>>OAudio : PlayerSE Err  e =" + e.ToString());
         }
 
     }
@@ -474,7 +474,7 @@ public class OAudio
     /// <summary>
     /// 播放人物说话声音
     /// </summary>
-    public static void PalyerVoice(string fileName, int Volume)
+    public static void PlayerVoice(string fileName, int Volume)
     {
         if (fileName.Equals(string.Empty))
         {
@@ -511,11 +511,11 @@ public class OAudio
         }
         catch (System.Exception e)
         {
-            OVal.print(">>>OAudio : PalyerSE Err  e =" + e.ToString());
+            OVal.print(">>>OAudio : PlayerSE Err  e =" + e.ToString());
         }
     }
 
-    public static void PalyerVoiceDuLiBao(string fileName, int Volume)
+    public static void PlayerVoiceDuLiBao(string fileName, int Volume)
     {
         try
         {
@@ -531,7 +531,7 @@ public class OAudio
         }
         catch (System.Exception e)
         {
-            OVal.print(">>>OAudio : PalyerSE Err  e =" + e.ToString());
+            OVal.print(">>>OAudio : PlayerSE Err  e =" + e.ToString());
         }
     }
 

@@ -66,9 +66,9 @@ public class OInput
     /// </summary>
     public static void InputProcess(ref bool isSkipFrame)
     {
-        float gameCavasZoom = OVal.GameCavasZoom;
-        float x = Input.mousePosition.x / gameCavasZoom;
-        float y = (Screen.height - Input.mousePosition.y - OVal.marginTB2 ) / gameCavasZoom;
+        float gameCanvasZoom = OVal.GameCanvasZoom;
+        float x = Input.mousePosition.x / gameCanvasZoom;
+        float y = (Screen.height - Input.mousePosition.y - OVal.marginTB2 ) / gameCanvasZoom;
 
         TouchX = x;
         TouchY = y;

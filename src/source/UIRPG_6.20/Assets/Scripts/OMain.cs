@@ -32,10 +32,10 @@ public class OMain : MonoBehaviour
 
         OVal.ScreenWidth = Screen.width;
         OVal.ScreenHeight = Screen.height;
-        OVal.GameCavasZoom = Math.Min((float)OVal.ScreenWidth / OVal.GameWidth, (float)OVal.ScreenHeight / OVal.GameHeight);
-        OVal.ratioRoom = OVal.GameCavasZoom;
-        OVal.marginTB2 = (OVal.ScreenHeight - OVal.GameHeight * OVal.GameCavasZoom) / 2;
-        OVal.marginTB = OVal.marginTB2 / OVal.GameCavasZoom;
+        OVal.GameCanvasZoom = Math.Min((float)OVal.ScreenWidth / OVal.GameWidth, (float)OVal.ScreenHeight / OVal.GameHeight);
+        OVal.ratioRoom = OVal.GameCanvasZoom;
+        OVal.marginTB2 = (OVal.ScreenHeight - OVal.GameHeight * OVal.GameCanvasZoom) / 2;
+        OVal.marginTB = OVal.marginTB2 / OVal.GameCanvasZoom;
 
         UCanvas.Init();
         OAudio.InitAudioSource();

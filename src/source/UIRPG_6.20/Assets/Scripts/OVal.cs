@@ -23,7 +23,7 @@ public class OVal
     public static int GameHeight = 540;
     public static int ScreenWidth;
     public static int ScreenHeight;
-    public static float GameCavasZoom = 1;
+    public static float GameCanvasZoom = 1;
     /// <summary>上下黑边（游戏坐标）</summary>
     public static float marginTB;
     /// <summary>上下黑边（屏幕像素）</summary>

@@ -35,7 +35,7 @@ public class SFile : SBase
         data = OVal.data.system.File;
         UCanvas.SetBackground(OBitmap.LoadBitmap("Game/Graphics/UI/" + data.backImage.strName));
         btnClose = new UButton(UCanvas.UIRoot, data.closeButton);
-        List<GameObject> fadeList = new List<GameObject> { UCanvas.senceBG.gameObject, btnClose.btn.gameObject };
+        List<GameObject> fadeList = new List<GameObject> { UCanvas.sceneBG.gameObject, btnClose.btn.gameObject };
         slots = new List<UButtonFont>();
         for (int i = 0; i < data.slots.Length; i++)
         {
@@ -101,7 +101,7 @@ public class SFile : SBase
 
     public void CloseBtnClick()
     {
-        UCanvas.FadeInit(new List<GameObject> { UCanvas.senceBG.gameObject, btnClose.btn.gameObject }, 255, 0, 5);
+        UCanvas.FadeInit(new List<GameObject> { UCanvas.sceneBG.gameObject, btnClose.btn.gameObject }, 255, 0, 5);
         isExit = true;
     }
 

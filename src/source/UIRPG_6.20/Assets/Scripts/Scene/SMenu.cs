@@ -42,14 +42,14 @@ public class SMenu : SBase
         btns = new UButton[bBtnName.Length];
         for (int i = 0; i < btns.Length; i++)
         {
-            DButton buttons = OVal.data.system.Buttons[data.buttons[i].iIndex];
-            if (buttons.dfnBtnNormal.IsNull() || buttons.dfnBtnHover.IsNull())
+            DButton button = OVal.data.system.Buttons[data.buttons[i].iIndex];
+            if (button.dfnBtnNormal.IsNull() || button.dfnBtnHover.IsNull())
             {
                 continue;
             }
             bmps = new Texture2D[] {
-                OBitmap.LoadBitmap("Game/Graphics/Button/" + buttons.dfnBtnNormal.strName),
-                OBitmap.LoadBitmap("Game/Graphics/Button/" + buttons.dfnBtnHover.strName)
+                OBitmap.LoadBitmap("Game/Graphics/Button/" + button.dfnBtnNormal.strName),
+                OBitmap.LoadBitmap("Game/Graphics/Button/" + button.dfnBtnHover.strName)
             };
             btns[i] = new UButton(UCanvas.UIRoot);
             btns[i].SetBtnLocation(data.buttons[i].x, data.buttons[i].y);
@@ -116,7 +116,7 @@ public class SMenu : SBase
     public void FadeScene(int start, int end, bool isExit)
     {
         fadeList = new List<GameObject>();
-        fadeList.Add(UCanvas.senceBG.gameObject);
+        fadeList.Add(UCanvas.sceneBG.gameObject);
         foreach (UButton b in btns)
         {
             if (b != null)

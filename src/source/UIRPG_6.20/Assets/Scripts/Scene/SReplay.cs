@@ -158,7 +158,7 @@ public class SReplay : SBase
     public void FadeScene(int start, int end, bool isExit)
     {
         fadeList = new List<GameObject>();
-        fadeList.Add(UCanvas.senceBG.gameObject);
+        fadeList.Add(UCanvas.sceneBG.gameObject);
         for (int i = 0; i < UCanvas.viewContent.transform.childCount; i++)
         {
             fadeList.Add(UCanvas.viewContent.transform.GetChild(i).gameObject);

@@ -29,7 +29,7 @@ public class SSystem : SBase
         btnClose = new UButton(UCanvas.UIRoot, data.closeButton);
         sliderBgm = CreateSlider(data.bgmSlider, OVal.system.BgmV);
         sliderBgs = CreateSlider(data.bgsSlider, OVal.system.BgsV);
-        UCanvas.FadeInit(new List<GameObject> { UCanvas.senceBG.gameObject, btnClose.btn.gameObject }, 0, 255, 5);
+        UCanvas.FadeInit(new List<GameObject> { UCanvas.sceneBG.gameObject, btnClose.btn.gameObject }, 0, 255, 5);
     }
 
     private USlider CreateSlider(DSlider d, int value)
@@ -55,7 +55,7 @@ public class SSystem : SBase
         if (cmd == "cmdClose")
         {
             OVal.system.other.SaveData();
-            UCanvas.FadeInit(new List<GameObject> { UCanvas.senceBG.gameObject, btnClose.btn.gameObject }, 255, 0, 5);
+            UCanvas.FadeInit(new List<GameObject> { UCanvas.sceneBG.gameObject, btnClose.btn.gameObject }, 255, 0, 5);
             isExit = true;
         }
     }

@@ -30,7 +30,7 @@ public class UButtonFont : UButton
     /// <summary>
     /// 按钮大小适应文字
     /// </summary>
-    public void SetSzieFitText()
+    public void SetSizeFitText()
     {
         float width = UFont.GetTextWidth(text.text);
         float height = UFont.fontHeight * text.text.Split('\n').Length;

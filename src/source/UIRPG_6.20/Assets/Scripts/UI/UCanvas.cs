@@ -10,7 +10,7 @@ public static class UCanvas
     /// <summary>场景控件的父对象</summary>
     public static GameObject UIRoot;
     /// <summary>全屏背景</summary>
-    public static RawImage senceBG;
+    public static RawImage sceneBG;
     public static GameObject viewport;
     /// <summary>视口中滚动的内容</summary>
     public static GameObject viewContent;
@@ -26,10 +26,10 @@ public static class UCanvas
         UIRoot = CreateObject("UIRoot", canvas);
         RectTransform root = (RectTransform)UIRoot.transform;
         root.anchoredPosition = new Vector2(0, -OVal.marginTB2);
-        root.localScale = new Vector3(OVal.GameCavasZoom, OVal.GameCavasZoom, 1);
+        root.localScale = new Vector3(OVal.GameCanvasZoom, OVal.GameCanvasZoom, 1);
         root.sizeDelta = new Vector2(OVal.GameWidth, OVal.GameHeight);
-        senceBG = CreateObject("SenceBG", UIRoot).AddComponent<RawImage>();
-        ((RectTransform)senceBG.transform).sizeDelta = root.sizeDelta;
+        sceneBG = CreateObject("SceneBG", UIRoot).AddComponent<RawImage>();
+        ((RectTransform)sceneBG.transform).sizeDelta = root.sizeDelta;
         viewport = CreateObject("Viewport", UIRoot);
         viewContent = CreateObject("ViewContent", viewport);
         viewport.SetActive(false);
@@ -85,11 +85,11 @@ public static class UCanvas
     /// </summary>
     public static void SetBackground(Texture2D tex)
     {
-        if (senceBG.texture != null)
+        if (sceneBG.texture != null)
         {
             OVal.unusedTexNum++;
         }
-        senceBG.texture = tex;
+        sceneBG.texture = tex;
     }
 
     /// <summary>
@@ -146,7 +146,7 @@ public static class UCanvas
     public static void UIInit()
     {
         SetBackground(null);
-        senceBG.color = Color.white;
+        sceneBG.color = Color.white;
         viewport.SetActive(false);
     }
 

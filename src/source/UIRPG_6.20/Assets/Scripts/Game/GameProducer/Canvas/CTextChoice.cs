@@ -18,7 +18,7 @@ public class CTextChoice
             UButtonFont btn = new UButtonFont(UCanvas.UIRoot);
             string str = CMessage.TextAnalysis(argv[i]);
             btn.SetText(str, OVal.data.system.FontUiColor);
-            btn.SetSzieFitText();
+            btn.SetSizeFitText();
             btn.SetLocation((int)(OVal.GameWidth - UFont.GetTextWidth(str)) / 2, 150 + i / 2 * 60);
             int story = int.Parse(argv[i + 1]);
             btn.btn.onClick.AddListener(delegate

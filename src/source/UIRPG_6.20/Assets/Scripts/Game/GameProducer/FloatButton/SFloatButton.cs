@@ -79,20 +79,20 @@ public class SFloatButton : SBase {
                     texName = OVal.system.strGame.GetString(c.indexOfStr);
                 else
                     texName = c.image;
-                string MovieName = "Game/Graphics/Other/" + texName;
+                string picName = "Game/Graphics/Other/" + texName;
                 if (!string.IsNullOrEmpty(texName))
                 {
-                    MovieName = MovieName.Replace("//", "/");
-                    MovieName = MovieName.Replace("\\\\", "/");
-                    Texture2D tex = OBitmap.LoadBitmap(MovieName);
+                    picName = picName.Replace("//", "/");
+                    picName = picName.Replace("\\\\", "/");
+                    Texture2D tex = OBitmap.LoadBitmap(picName);
                     btn.SetBG(new Texture2D[] { tex });
                 }
                 btn.SetDisplay(true);
-                int[] point = GetContrlPoint(c);
+                int[] point = GetControlPoint(c);
                 btn.SetLocation(point[0], point[1]);
                 btn.tag = new Dictionary<string, object>();
                 btn.tag.Add("tag", c);
-                btn.tag.Add("text", MovieName);
+                btn.tag.Add("text", picName);
                 btn.btn.onClick.AddListener(delegate { cmdButton(btn, index); });
                 cFather.btns.Add(btn);
                 btnsTex.Add(btn);
@@ -104,9 +104,9 @@ public class SFloatButton : SBase {
                 string str = CMessage.TextAnalysis(OVal.system.strGame.GetString(c.stringIndex));
 
                 btn.SetText(str, color);
-                btn.SetSzieFitText();
+                btn.SetSizeFitText();
                 btn.SetDisplay(true);
-                point = GetContrlPoint(c);
+                point = GetControlPoint(c);
                 btn.SetLocation(point[0], point[1]);
                 btn.tag = new Dictionary<string, object>();
                 btn.tag.Add("tag", c);
@@ -117,9 +117,9 @@ public class SFloatButton : SBase {
             case 2:
                 btn = new UButtonFont(cFather.father.empty);
                 btn.SetText((OVal.system.vars.GetVar(c.varIndex)).ToString(), c.fontColor);
-                btn.SetSzieFitText();
+                btn.SetSizeFitText();
                 btn.SetDisplay(true);
-                point = GetContrlPoint(c);
+                point = GetControlPoint(c);
                 btn.SetLocation(point[0], point[1]);
                 btn.tag = new Dictionary<string, object>();
                 btn.tag.Add("tag", c);
@@ -133,7 +133,7 @@ public class SFloatButton : SBase {
                         OBitmap.LoadBitmap("Game/Graphics/Other/" + c.image.Replace("\\\\", "/").Replace("\\", "/")),
                         OBitmap.LoadBitmap("Game/Graphics/Other/" + c.image1.Replace("\\\\", "/").Replace("\\", "/")),
                     };
-                point = GetContrlPoint(c);
+                point = GetControlPoint(c);
                 USlider slider = new USlider(cFather.father.empty);
                 slider.SetLocation(point[0], point[1]);
                 slider.SetSliderPic(sliderTex[0], sliderTex[1]);
@@ -177,7 +177,7 @@ public class SFloatButton : SBase {
                     {
                         string replacedstr = CMessage.TextAnalysis(str);
                         controlFathers[i].btns[j].SetText(replacedstr, tag.fontColor);
-                        controlFathers[i].btns[j].SetSzieFitText();
+                        controlFathers[i].btns[j].SetSizeFitText();
                         controlFathers[i].btns[j].tag["text"] = str;
                     }
                 }
@@ -188,11 +188,11 @@ public class SFloatButton : SBase {
                     if (num != oldnum)
                     {
                         controlFathers[i].btns[j].SetText(num.ToString(), tag.fontColor);
-                        controlFathers[i].btns[j].SetSzieFitText();
+                        controlFathers[i].btns[j].SetSizeFitText();
                         controlFathers[i].btns[j].tag["text"] = num;
                     }
                 }
-                int[] point = GetContrlPoint(tag);
+                int[] point = GetControlPoint(tag);
                 controlFathers[i].btns[j].SetLocation(point[0], point[1]);
             }
             for (int j = 0; j < controlFathers[i].sliders.Count; j++)
@@ -213,7 +213,7 @@ public class SFloatButton : SBase {
                         OBitmap.LoadBitmap(picname));
                     controlFathers[i].sliders[j].tag["text"] = picname;
                 }
-                int[] point = GetContrlPoint(tag);
+                int[] point = GetControlPoint(tag);
                 controlFathers[i].sliders[j].SetLocation(point[0], point[1]);
             }
         }
@@ -234,7 +234,7 @@ public class SFloatButton : SBase {
     /// </summary>
     /// <param name="c"></param>
     /// <returns></returns>
-    public int[] GetContrlPoint(DFloatButtonElementData c)
+    public int[] GetControlPoint(DFloatButtonElementData c)
     {
         int[] point = new int[2];
         point[0] = c.x;

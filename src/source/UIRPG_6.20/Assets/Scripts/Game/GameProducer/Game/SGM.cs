@@ -24,7 +24,7 @@ public class SGM : SBase
             UCanvas.SetBackground(OBitmap.LoadBitmap("GameStart" + 3 + ".jpg"));
 
         if (OVal.GameWidth > 960)
-            UCanvas.senceBG.gameObject.GetComponent<RectTransform>().localScale = new Vector3(960f / 720, 960f / 720, 1);
+            UCanvas.sceneBG.gameObject.GetComponent<RectTransform>().localScale = new Vector3(960f / 720, 960f / 720, 1);
         else if (OVal.GameWidth == 800)
         {
             OVal.print("800*600分辨率测试");
@@ -52,7 +52,7 @@ public class SGM : SBase
             {
                 if (OInput.OnTouchClick())
                 {
-                    if (UCanvas.senceBG.texture != null)
+                    if (UCanvas.sceneBG.texture != null)
                     {
                         bFadeIn = false;
                         m_iWait = 40;
@@ -97,7 +97,7 @@ public class SGM : SBase
     public void FadeScene(int start, int end, int frames)
     {
         fadeList = new List<GameObject>();
-        fadeList.Add(UCanvas.senceBG.gameObject);
+        fadeList.Add(UCanvas.sceneBG.gameObject);
         UCanvas.FadeInit(fadeList, start, end, frames);
     }
 

@@ -26,7 +26,7 @@ public class STitle : SBase
         OAudio.StartBGM(data.bgm, 100);
         string[] bBtnName = { "Start", "Load", "System" };
         btns = new UButton[bBtnName.Length];
-        List<GameObject> fadeList = new List<GameObject> { UCanvas.senceBG.gameObject };
+        List<GameObject> fadeList = new List<GameObject> { UCanvas.sceneBG.gameObject };
         for (int i = 0; i < btns.Length; i++)
         {
             btns[i] = new UButton(UCanvas.UIRoot, data.buttons[i]);
