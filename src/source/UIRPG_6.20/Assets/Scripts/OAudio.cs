@@ -251,7 +251,7 @@ public class OAudio
             return;
         }
 
-        float volume = (v / (float)(100));
+        float volume = v / 100f;
         audioBGM.volume = volume;
     }
 
@@ -260,9 +260,9 @@ public class OAudio
     /// </summary>
     public static int GetCurrentVoice(int per, int volume)
     {
-        float currVoiceVolume = (per * 1.0f / 100);
+        float currVoiceVolume = per / 100f;
 
-        return (int)(currVoiceVolume * volume * 1.0f);
+        return (int)(currVoiceVolume * volume);
     }
 
     private static float GetBGMVolume()
@@ -396,7 +396,7 @@ public class OAudio
     /** 調整遊戲背景音效中的音量 */
     public static void SetBgsVolumeGame(int v)
     {
-        float volume = (v / (float)(100));
+        float volume = v / 100f;
         BgsV = v;
         audioBGS.volume = volume;
     }
@@ -465,7 +465,7 @@ public class OAudio
     /// </summary>
     public static void SetSeVolumeGame(int v)
     {
-        float volume = (v / (float)(100));
+        float volume = v / 100f;
         audioSE.volume = volume;
     }
 
@@ -545,7 +545,7 @@ public class OAudio
     /// </summary>
     public static void SetVoiceVolumeGame(int v)
     {
-        float volume = (v / (float)(100));
+        float volume = v / 100f;
         audioVoice.volume = volume;
     }
 
@@ -560,7 +560,7 @@ public class OAudio
     /// </summary>
     public static void InitVolume()
     {
-        audioBGM.volume = (float)1;
+        audioBGM.volume = 1f;
     }
 
     public static byte[] XOR(byte[] p, byte[] bb, byte[] key, int leng)

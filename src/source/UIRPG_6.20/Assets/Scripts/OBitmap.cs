@@ -78,18 +78,15 @@ public class OBitmap
     {
         if (fileName.Contains(".png"))
         {
-            int p_index = fileName.IndexOf(".png");
             fileName = fileName.Replace(".png", string.Empty);
         }
         if (fileName.Contains(".jpg"))
         {
-            int p_index = fileName.IndexOf(".jpg");
             fileName = fileName.Replace(".jpg", string.Empty);
         }
         fileName = fileName.ToLower();
 
-        Texture2D t = new Texture2D(0, 0, TextureFormat.ARGB32, false);
-        t = Resources.Load(fileName) as Texture2D;
+        Texture2D t = Resources.Load(fileName) as Texture2D;
         if (t != null)
         {
             t.wrapMode = TextureWrapMode.Clamp;
@@ -229,12 +226,10 @@ public class OBitmap
         {
             if (fileName.Contains(".png"))
             {
-                int p_index = fileName.IndexOf(".png");
                 fileName = fileName.Replace(".png", string.Empty);
             }
             if (fileName.Contains(".jpg"))
             {
-                int p_index = fileName.IndexOf(".jpg");
                 fileName = fileName.Replace(".jpg", string.Empty);
             }
 
@@ -302,12 +297,10 @@ public class OBitmap
         {
             if (fileName.Contains(".png"))
             {
-                int p_index = fileName.IndexOf(".png");
                 fileName = fileName.Replace(".png", string.Empty);
             }
             if (fileName.Contains(".jpg"))
             {
-                int p_index = fileName.IndexOf(".jpg");
                 fileName = fileName.Replace(".jpg", string.Empty);
             }
         }

@@ -62,7 +62,6 @@ public class OColor
 
     public UnityEngine.Color GetUnityColor()
     {
-        UnityEngine.Color color = new UnityEngine.Color((float)R / 255, (float)G / 255, (float)B / 255, (float)A / 255);
-        return color;
+        return new UnityEngine.Color((float)R / 255, (float)G / 255, (float)B / 255, (float)A / 255);
     }
 }

@@ -80,10 +80,9 @@ public class OInput
 
             OnTouchUp = false;
             OnTouchDown = true;
-            float m_x = x;
-            TouchRDX = m_x;
-            TouchLDX = m_x;
-            TouchX = m_x;
+            TouchRDX = x;
+            TouchLDX = x;
+            TouchX = x;
             TouchY = TouchDY = y;
             OnTouchMove = true;
 

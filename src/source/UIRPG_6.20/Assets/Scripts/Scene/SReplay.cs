@@ -87,8 +87,7 @@ public class SReplay : SBase
         for (int i = 0; i < strs.Count; i++)
         {
             StringBuilder sb = new StringBuilder(strs[i]);
-            int wordNum = 0;
-            wordNum = (int)(data.viewport.width / fontWidth);
+            int wordNum = (int)(data.viewport.width / fontWidth);
             for (int j = 0; j < sb.Length; j++)
             {
                 if (j % wordNum == 0)
@@ -97,7 +96,6 @@ public class SReplay : SBase
                 }
             }
             string strTemp = sb.ToString();
-            sb = null;
             string[] strsTemp = Regex.Split(strTemp, @"\\n", RegexOptions.IgnoreCase);
             for (int j = 0; j < strsTemp.Length; j++)
             {

@@ -33,14 +33,14 @@ public class SStart : SBase
     public void CreateMarginSprite()
     {
         // 上下两边的 8 : 9
-        int a = (int)(((float)OVal.ScreenWidth * 9.0f / (float)OVal.ScreenHeight) + 0.5f);
+        int a = (int)(OVal.ScreenWidth * 9.0f / OVal.ScreenHeight + 0.5f);
         if (a == 16)
         {
             return;
         }
 
         // 左右两边的 16 : 9
-        a = (int)(((float)OVal.ScreenHeight * 16.0f / (float)OVal.ScreenWidth) + 0.5f);
+        a = (int)(OVal.ScreenHeight * 16.0f / OVal.ScreenWidth + 0.5f);
         if (a == 9)
         {
             return;
