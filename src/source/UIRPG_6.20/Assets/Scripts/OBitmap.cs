@@ -69,7 +69,7 @@ public class OBitmap
         return null;
     }
 
-    public static System.Drawing.Bitmap LoadBitmap(Resources res, int redId)
+    public static System.Drawing.Bitmap LoadBitmap(Resources res, int resId)
     {
         return null;
     }
@@ -312,7 +312,7 @@ public class OBitmap
     {
     }
 
-    public static System.Drawing.Bitmap LoadBitampAllPath(string fileName)
+    public static System.Drawing.Bitmap LoadBitmapAllPath(string fileName)
     {
         return null;
     }

@@ -115,7 +115,7 @@ public class SReplay : SBase
     public static void textAnalysis(ref string text)
     {
         /* 更换换行的字符显示料 */
-        text = Regex.Replace(text, @"\\n", CMessage.CharToAScII(200));
+        text = Regex.Replace(text, @"\\n", CMessage.CharToASCII(200));
         text = Regex.Replace(text, @"\\[Vv]\[[0-9]+]", string.Empty);
         text = Regex.Replace(text, @"\\[Xx]\[[0-9]+]", string.Empty);
         text = Regex.Replace(text, @"\\[Tt]\[[0-9]+]", string.Empty);

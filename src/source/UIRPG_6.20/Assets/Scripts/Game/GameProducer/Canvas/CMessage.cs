@@ -85,10 +85,10 @@ public class CMessage
     {
         text = Regex.Replace(text, @"\\[Vv]\[([0-9]+)]", m => OVal.system.vars.GetVar(int.Parse(m.Groups[1].Value)).ToString());
         SReplay.textAnalysis(ref text);
-        return text.Replace(CharToAScII(200), "\n");
+        return text.Replace(CharToASCII(200), "\n");
     }
 
-    public static string CharToAScII(int code)
+    public static string CharToASCII(int code)
     {
         return ((char)code).ToString();
     }
