@@ -21,7 +21,7 @@ public class SGM : SBase
         if (OVal.isEnglishGame == 2)
             UCanvas.SetBackground(OBitmap.LoadBitmap("GameStart3_en.jpg"));
         else
-            UCanvas.SetBackground(OBitmap.LoadBitmap("GameStart" + 3 + ".jpg"));
+            UCanvas.SetBackground(OBitmap.LoadBitmap("GameStart3.jpg"));
 
         if (OVal.GameWidth > 960)
             UCanvas.sceneBG.gameObject.GetComponent<RectTransform>().localScale = new Vector3(960f / 720, 960f / 720, 1);
@@ -85,7 +85,7 @@ public class SGM : SBase
                     else if (OVal.isEnglishGame == 2)
                         UCanvas.SetBackground(OBitmap.LoadBitmap("GameStart3_en.jpg"));
                     else
-                        UCanvas.SetBackground(OBitmap.LoadBitmap("GameStart" + 3 + ".jpg"));
+                        UCanvas.SetBackground(OBitmap.LoadBitmap("GameStart3.jpg"));
 
                     m_iWait = 40;
                     FadeScene(0, 255, m_iWait);
